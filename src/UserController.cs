@@ -267,7 +267,7 @@ public class UserController : MonoBehaviour
 	}
 
 	public void onClickPayTable () {	
-		modalType = 3;
+		modalType = 2;
 		userForms.SetActive(true);
 		bgComponent.SetActive(false);
 		payTableForm.SetActive(true);
