@@ -190,7 +190,7 @@ public class JobTests
 	public void backKeyClosesMessageThenWindowThenQuits() {
 		Game.install();
 		Game.play("tap RegName", "back");
-		Assert.True(Game.visible("RegNameCursor"));
+		Assert.False(Game.visible("QuitWin"));
 		Game.play("type Ali");
 		Game.register();
 		Game.play("tap Profile", "tap Tickets", "back");

@@ -430,11 +430,9 @@ namespace UnityEngine
 	public class AndroidJavaObject
 	{
 		public static AndroidJavaObject shown;
-		public string className;
 		public object[] args;
 
 		public AndroidJavaObject(string className, params object[] args) {
-			this.className = className;
 			this.args = args;
 		}
 
@@ -458,10 +456,7 @@ namespace UnityEngine
 
 	public class AndroidJavaProxy
 	{
-		public string javaInterface;
-
 		public AndroidJavaProxy(string javaInterface) {
-			this.javaInterface = javaInterface;
 		}
 
 		public AndroidJavaObject Invoke(string methodName, object[] args) {
