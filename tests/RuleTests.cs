@@ -77,12 +77,12 @@ public class RuleTests
 	[Fact]
 	public void updateUserKeepsATicketUsedHereAndReturnsIt() {
 		Game.newPrefs();
-		UserUtil.saveUser(new User { isNew = false, tickets = new[] { new Ticket { no = "1" }, new Ticket { no = "2" } } });
-		User fromServer = new User { tickets = new[] { new Ticket { no = "1", isActive = true }, new Ticket { no = "2" }, new Ticket { no = "3", isActive = true } } };
+		UserUtil.saveUser(new User { isNew = false, tickets = new[] { new Ticket { no = "1" }, new Ticket { no = "2", isActive = true } } });
+		User fromServer = new User { tickets = new[] { new Ticket { no = "1", isActive = true }, new Ticket { no = "2", isActive = true }, new Ticket { no = "3", isActive = true } } };
 		ArrayList used = UserUtil.updateUser(fromServer);
 		Assert.Equal("1", ((Ticket)Assert.Single(used)).no);
 		User saved = UserUtil.getUser();
-		Assert.Equal(new[] { false, false, true }, new[] { saved.tickets[0].isActive, saved.tickets[1].isActive, saved.tickets[2].isActive });
+		Assert.Equal(new[] { false, true, true }, new[] { saved.tickets[0].isActive, saved.tickets[1].isActive, saved.tickets[2].isActive });
 		Assert.False(saved.isNew);
 	}
 
