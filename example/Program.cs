@@ -32,6 +32,7 @@ public class Program
 	public static string command(string line) {
 		string[] words = line.Trim().Split(' ', 2);
 		string arg = words.Length > 1 ? words[1] : "";
+		string[] send = arg.Split(' ', 3);
 		TouchScreenKeyboard keyboard = TouchScreenKeyboard.current;
 		DateTime date;
 		float seconds = 0.5f;
@@ -49,8 +50,7 @@ public class Program
 			foreach (GameObject o in Engine.objects.ToArray())
 				if (o.activeInHierarchy)
 					o.SendMessage("OnFingerUp", new FingerUpEvent { Selection = target });
-		} else if (words[0] == "send" && find(arg.Split(' ')[0]) != null) {
-			string[] send = arg.Split(' ', 3);
+		} else if (words[0] == "send" && send.Length > 1 && find(send[0]) != null) {
 			find(send[0]).SendMessage(send[1], send.Length > 2 ? send[2] : null);
 		} else if (words[0] == "type" && AndroidJavaObject.shown != null && DateTime.TryParseExact(arg, "dd.MM.yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
 			((AndroidJavaProxy)AndroidJavaObject.shown.args[1]).Invoke("onDateSet", new object[] { null, date.Year, date.Month - 1, date.Day });
