@@ -9,20 +9,20 @@ public class TextUtils {
 		return email != null && Regex.IsMatch(email, @"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 	}
 
+	private static bool parse(string text, out DateTime date) {
+		return DateTime.TryParseExact(text, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+	}
+
 	// the date of a dd.MM.yyyy text, today when it is no date
 	public static DateTime getBirthdateObject(string text) {
 		DateTime date;
-		if (DateTime.TryParseExact(text, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
-			return date;
-		return DateTime.Now;
+		return parse(text, out date) ? date : DateTime.Now;
 	}
 
 	// a dd.MM.yyyy text as it goes to the server, empty when it is no date
 	public static string getBirthdateFormat(string text) {
 		DateTime date;
-		if (DateTime.TryParseExact(text, DATE_FORMAT, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
-			return date.ToString(DATE_FORMAT, CultureInfo.InvariantCulture);
-		return string.Empty;
+		return parse(text, out date) ? date.ToString(DATE_FORMAT, CultureInfo.InvariantCulture) : string.Empty;
 	}
 
 	// milliseconds since 1970 as the server counts them
