@@ -36,9 +36,7 @@ public class Slot : MonoBehaviour {
 
 
 		float spinTime = this.spinTime;
-		if(slotNumber == 1) {
-			spinTime = spinTime;
-		} else if(slotNumber == 2) {
+		if(slotNumber == 2) {
 			spinTime += 0.4f;
 		} else if(slotNumber == 3) {
 			spinTime += 0.8f;

@@ -25,23 +25,23 @@ public class User {
 	}
 
 	public User(JSONNode node) {
-		id = (string)node ["ID"];
-		name = (string)node ["Name"];
-		surname = (string)node ["Surname"];
-		email = (string)node ["Email"];
-		password = (string)node ["Password"];
-		phone = (string)node ["Phone"];
+		id = node ["ID"];
+		name = node ["Name"];
+		surname = node ["Surname"];
+		email = node ["Email"];
+		password = node ["Password"];
+		phone = node ["Phone"];
 		isActive = (node ["IsActive"].AsInt == 1);
-		uid = (string)node ["UID"];
+		uid = node ["UID"];
 		credit = node ["Credit"].AsInt;
 		lang = getLang(node ["Language"].AsObject);
-		token = (string)node ["Token"];
+		token = node ["Token"];
 		try {
-			birthdate = (string)node ["BirthDate"];
+			birthdate = node ["BirthDate"];
 			birthdate = birthdate.Replace("/Date(", string.Empty);
 			birthdate = birthdate.Replace(")/", string.Empty);
 			birthdate = TextUtils.getBirthdateFormat(System.Convert.ToInt64(birthdate));
-		} catch(System.Exception e) {
+		} catch(System.Exception) {
 		}
 	}
 
