@@ -5,7 +5,7 @@ using UnityEngine;
 public class AudioManager
 {
 	public static Dictionary<AudioSource, long> timeList = new Dictionary<AudioSource, long> ();
-	public static long MIN_DIFF = (long)20 * (long)100000;
+	public static long MIN_DIFF = 20 * 100000;
 
 	public static void playAudio (AudioSource audio)
 	{

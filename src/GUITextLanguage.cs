@@ -14,7 +14,7 @@ public class GUITextLanguage : MonoBehaviour {
 	}
 
 	public void changeLanguage() {
-		var textMesh = (TextMesh)GetComponent(typeof(TextMesh));
+		var textMesh = GetComponent<TextMesh>();
 		if(!isTextOrLang) {
 			if(textMesh != null && LanguageUtil.enabled) {
 				textMesh.text = LanguageUtil.getText(textCode);	

@@ -114,7 +114,7 @@ public class GameController : MonoBehaviour
 		if (gameCount == 0)
 			return Mathf.RoundToInt (UnityEngine.Random.Range ( 20, 25 ));
 
-		return 100f * ((float)winCount/(float)gameCount);
+		return 100f * ((float)winCount/gameCount);
 	}
 
 	public bool checkLastGame(){

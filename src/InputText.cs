@@ -86,9 +86,7 @@ public class InputText : MonoBehaviour {
 			dateCallbackProxy = new DateCallBackProxy();
 		}
 		dateCallbackProxy.done = false;
-		(new AndroidJavaObject("android.app.DatePickerDialog", new object[]{activity, dateCallbackProxy, date.Year, date.Month - 1, date.Day})
-		)
-			.Call("show");
+		new AndroidJavaObject("android.app.DatePickerDialog", new object[]{activity, dateCallbackProxy, date.Year, date.Month - 1, date.Day}).Call("show");
 	}
 
 	public void OnFingerDown(FingerDownEvent e) {

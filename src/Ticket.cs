@@ -15,9 +15,9 @@ public class Ticket {
 	}
 
 	public Ticket(JSONNode node){
-		no = ( string ) node [ "ID" ];
-		name = ( string ) node [ "Name" ];
-		guid = ( string ) node [ "GUID" ];
+		no = node [ "ID" ];
+		name = node [ "Name" ];
+		guid = node [ "GUID" ];
 		isActive = node [ "IsActive" ].AsInt == 1;
 		value = node [ "GiftValue" ].AsInt;
 	}
